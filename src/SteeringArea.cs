@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger on a child collider that passes contacts with other Units to the parent's Mover.
+/// </summary>
+public class SteeringArea : MonoBehaviour {
+
+	private Unit unit;
+	private Mover mover;
+
+	void Awake(){
+		// Must sit under an object that has both Unit and Mover.
+		unit = transform.parent.GetComponent<Unit>();
+		mover = transform.parent.GetComponent<Mover>();
+	}
+
+	void OnTriggerEnter(Collider hit){
+		GameObject other = hit.gameObject;
+		if(other.tag == "Unit"){
+			// The second argument tells avoid whether contact is starting, continuing or ending.
+			mover.avoid(other, "enter");
+		}
+	}
+
+	void OnTriggerStay(Collider hit){
+		GameObject other = hit.gameObject;
+		if(other.tag == "Unit"){
+			mover.avoid(other, "stay");
+		}
+	}
+
+	void OnTriggerExit(Collider hit){
+		GameObject other = hit.gameObject;
+		if(other.tag == "Unit"){
+			mover.avoid(other, "exit");
+		}
+	}
+
+	private bool ifEnemy(GameObject other){
+		string otherSide = other.GetComponent<Unit>().getUnitSide();
+		string unitSide = unit.getUnitSide();
+
+		if(otherSide == unitSide){
+			return false;
+		}
+
+		return true;
+	}
+
+}
