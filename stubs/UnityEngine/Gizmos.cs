@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine, not Unity itself: editor gizmos; nothing is drawn.
+namespace UnityEngine {
+	public static class Gizmos {
+		public static Color color = Color.white;
+
+		public static void DrawCube(Vector3 center, Vector3 size) {
+		}
+
+		public static void DrawLine(Vector3 from, Vector3 to) {
+		}
+	}
+}
