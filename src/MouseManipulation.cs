@@ -371,7 +371,7 @@ public class MouseManipulation : MonoBehaviour {
 
 					Vector3 unitV = Camera.main.WorldToScreenPoint(units[i].transform.position);
 
-					if(selection.Contains(unitV)){
+					if(selection.Contains(new Vector2(unitV.x, invertMouseY(unitV.y)))){
 						if(!isUnitIsSelected(units[i])){
 							addUnitToSelected(units[i]);
 						}

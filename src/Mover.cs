@@ -48,6 +48,11 @@ public class Mover : MonoBehaviour {
 	
 	void Update () {
 		updatePosition();
+		// Steered once a frame while walking a path among other units; destroyed ones are dropped.
+		unitsToAvoid.RemoveAll(other => other == null);
+		if(path != null && unitsToAvoid.Count > 0){
+			transform.position += (avoid_rule_1() + avoid_rule_2() + avoid_rule_3()) * Time.deltaTime;
+		}
 	}
 
 	/// <summary>
@@ -152,7 +157,9 @@ public class Mover : MonoBehaviour {
 				yield return null;
 			}
 		}
-		yield return null;
+		// A path with no waypoints ends next to where the unit stands.
+		reached = true;
+		path = null;
 	}
 
 	/* STEERING */
@@ -176,6 +183,11 @@ public class Mover : MonoBehaviour {
 	}
 	
 	public void avoid(GameObject otherUnit, string place){
+		if(place == "enter"){
+			addUnitToAvoid(otherUnit);
+		}else if(place == "exit"){
+			removeUnitFromAvoid(otherUnit);
+		}
 	}
 
 	Vector3 avoid_rule_1(){

@@ -19,6 +19,7 @@ public class SteeringArea : MonoBehaviour {
 		if(other.tag == "Unit"){
 			// The second argument tells avoid whether contact is starting, continuing or ending.
 			mover.avoid(other, "enter");
+			if(ifEnemy(other)){ unit.enemyIsNearby(true, other); }
 		}
 	}
 
@@ -33,6 +34,7 @@ public class SteeringArea : MonoBehaviour {
 		GameObject other = hit.gameObject;
 		if(other.tag == "Unit"){
 			mover.avoid(other, "exit");
+			if(ifEnemy(other)){ unit.enemyIsNearby(false, other); }
 		}
 	}
 

@@ -9,10 +9,12 @@ using Xunit;
 /// </summary>
 public static class Play {
 
-	public static void Load(bool totalWar = false) {
+	//the Enemy's AI is switched off unless asked for, so enemy units stay where a test puts them
+	public static void Load(bool totalWar = false, bool enemyAI = false) {
 		Random.InitState(7);
 		Time.timeScale = 1;
 		SceneLayout.Load(totalWar);
+		Get<AI>("AI_Enemy").AI_active = enemyAI || totalWar;
 		Engine.RunFrame();
 	}
 
