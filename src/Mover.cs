@@ -48,11 +48,6 @@ public class Mover : MonoBehaviour {
 	
 	void Update () {
 		updatePosition();
-		// Steered once a frame while walking a path among other units; destroyed ones are dropped.
-		unitsToAvoid.RemoveAll(other => other == null);
-		if(path != null && unitsToAvoid.Count > 0){
-			transform.position += (avoid_rule_1() + avoid_rule_2() + avoid_rule_3()) * Time.deltaTime;
-		}
 	}
 
 	/// <summary>
@@ -82,6 +77,7 @@ public class Mover : MonoBehaviour {
 		path = null;
 		destination = Vector3.zero;
 		pathIndex = 0;
+		StopCoroutine("FollowPath");
 		
 		PathRequestManager.RequestPath(currentPosition, finalDestination, strategic, intoTheEnemy, gameObject, OnPathFound);
 	}
@@ -232,6 +228,11 @@ public class Mover : MonoBehaviour {
 	/* END OF STEERING */
 
 	private void getCloser(){
+		// Steered among the units met, once a frame before the step; destroyed ones are dropped.
+		unitsToAvoid.RemoveAll(other => other == null);
+		if(unitsToAvoid.Count > 0){
+			transform.position += (avoid_rule_1() + avoid_rule_2() + avoid_rule_3()) * Time.deltaTime;
+		}
 		if(!avoiding){
 			Vector3 dir = (destination - transform.position).normalized;
 			Quaternion newRot = Quaternion.LookRotation(dir);

@@ -143,11 +143,13 @@ public class Pathfinding : MonoBehaviour {
 		List<Node> path = new List<Node>();
 		Node currentNode = endNode;
 		
-		// The start node is not included, since the unit is already there.
+		// The start node only gives the first step's direction: it is no waypoint, since the unit
+		// is already there.
 		while (currentNode != startNode) {
 			path.Add(currentNode);
 			currentNode = currentNode.parent;
 		}
+		path.Add(startNode);
 
 		Vector3[] waypoints = SimplifyPath(path);
 		Array.Reverse(waypoints);
@@ -163,7 +165,7 @@ public class Pathfinding : MonoBehaviour {
 		for (int i = 1; i < path.Count; i ++) {
 			Vector2 directionNew = new Vector2(path[i-1].gridX - path[i].gridX, path[i-1].gridY - path[i].gridY);
 			if (directionNew != directionOld) {
-				waypoints.Add(path[i].getWorldPosition()); // Node worldPosition
+				waypoints.Add(path[i-1].getWorldPosition()); // Node worldPosition
 			}
 			directionOld = directionNew;
 		}

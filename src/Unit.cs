@@ -299,9 +299,8 @@ public class Unit : MonoBehaviour {
 				currentAction = "Holding Position";
 				cancelAllStates();
 				state_holdPosition = true;
-				// Height is flattened to 0; isItToFarFromHoldingPosition compares against the full
-				// 3D position, so the unit's own height counts toward the 50-unit drift.
-				positionToHold = new Vector3(transform.position.x, 0, transform.position.z);
+				// Kept at the unit's own height, so the distance checks measure only the drift.
+				positionToHold = transform.position;
 				break;
 			}
 			ArrayList additionalInfo = new ArrayList();
@@ -370,10 +369,10 @@ public class Unit : MonoBehaviour {
 			if ( mover.reached) {
 				// changeState runs before the notification, so the AI already sees the unit as
 				// Idle.
-				changeState("Idle");
 				ArrayList additionalInfo;
 				ArrayList toUse = new ArrayList(); 
 				toUse.Add(toHoldPosition);
+				changeState("Idle");
 				additionalInfo = toUse;
 				notifyAI("YU_reachedPosition", additionalInfo);
 			}
@@ -459,6 +458,10 @@ public class Unit : MonoBehaviour {
 		// Returns [verdict, enemy]: "no_enemies" with null, or "weaker"/"stronger" with the chosen
 		// GameObject.
 		ArrayList toReturn = new ArrayList();
+		// Destroyed enemies send no exit, so they are dropped here.
+		while (isEnemyInNearbyAlready(null)) {
+			removeEnemyFromNearby(null);
+		}
 		if (enemiesNearby.Count == 0) {
 			toReturn.Add("no_enemies");
 			toReturn.Add(null);
@@ -473,8 +476,7 @@ public class Unit : MonoBehaviour {
 			float	ac_fo_speed_self = speed;
 			for (int i = 0; i < enemiesNearby.Count; i++) {
 				GameObject enemyO = (GameObject)enemiesNearby[i];
-				// Destroyed entries are skipped, so differences can hold fewer items than
-				// enemiesNearby and IndexOf below indexes a shorter list.
+				// Destroyed entries were dropped above, so differences lines up with enemiesNearby.
 				if (enemyO == null) {
 					continue;
 				}
@@ -788,6 +790,8 @@ public class Unit : MonoBehaviour {
 			}
 		}
 		if (relativeDistance.magnitude <= distance) {
+			// The caller stops the walk, so the next chase out of reach asks for a path again.
+			destinationNodeBefore = null;
 			return true;
 		} else {
 

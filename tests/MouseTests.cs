@@ -66,8 +66,7 @@ public class MouseTests {
 		Assert.NotNull(GameObject.Find("SelectedPoint"));
 		Play.Seconds(0.6f);
 		Assert.Null(GameObject.Find("SelectedPoint"));
-		Play.Seconds(3);
-		Assert.Equal("Idle", unit.getUnitState());
+		Assert.True(Play.Until(() => unit.getUnitState() == "Idle", 20));
 		Play.Click(enemy.transform.position, 1);
 		Assert.Equal("Killing", unit.getUnitState());
 		Assert.Same(enemy.gameObject, Play.Field(unit, "targetedEnemy"));

@@ -24,6 +24,21 @@ public static class Play {
 		}
 	}
 
+	//runs frames until the condition holds or the seconds pass; says whether it held
+	public static bool Until(System.Func<bool> condition, float seconds) {
+		for (float t = 0; t < seconds; t += Engine.step) {
+			if (condition()) {
+				return true;
+			}
+			Engine.RunFrame();
+		}
+		return condition();
+	}
+
+	public static bool Near(Unit unit, Vector3 point, float distance) {
+		return (unit.transform.position - point).magnitude <= distance;
+	}
+
 	public static T Get<T>(string name) {
 		return GameObject.Find(name).GetComponent<T>();
 	}
@@ -36,8 +51,16 @@ public static class Play {
 		get { return Get<MouseManipulation>("MouseManipulation"); }
 	}
 
-	//a unit bought for a side, then put at a place
-	public static Unit Unit(string side, Vector3 at) {
+	//a unit bought for a side, then put at a place; kind 1 to 10 seeds createUnit's draw of the
+	//prefab (1 to 5 melee, 6 to 10 range, each Water, Forest, Desert, Mud, Light)
+	public static Unit Unit(string side, Vector3 at, int kind = 0) {
+		if (kind > 0) {
+			int seed = 0;
+			while (new System.Random(seed).Next(1, 11) != kind) {
+				seed++;
+			}
+			Random.InitState(seed);
+		}
 		Unit unit = Generation.createUnit(side);
 		unit.transform.position = at;
 		Engine.RunFrame();

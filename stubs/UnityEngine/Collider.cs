@@ -3,5 +3,8 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool isTrigger;
 		public Vector3 center = Vector3.zero;
+		private static int count;
+		// Orders the two colliders of a trigger pair the same way each frame.
+		internal int id = ++count;
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Component {
 		internal bool awoken;
 		internal bool started;
-		private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			return Engine.startCoroutine(this, routine, null);
@@ -44,7 +44,7 @@ namespace UnityEngine {
 		}
 
 		private MethodInfo find(string methodName, int parameters) {
-			string key = GetType().FullName + ":" + methodName + ":" + parameters;
+			(Type, string, int) key = (GetType(), methodName, parameters);
 			MethodInfo found;
 			if (!methods.TryGetValue(key, out found)) {
 				for (Type t = GetType(); found == null && t != typeof(MonoBehaviour); t = t.BaseType) {

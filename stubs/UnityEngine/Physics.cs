@@ -30,9 +30,17 @@ namespace UnityEngine {
 					go.transform.position += body.velocity * Time.deltaTime;
 				}
 			}
-			List<Collider> all = colliders();
-			Transform[] roots = new Transform[all.Count];
-			for (int i = 0; i < all.Count; i++) {
+			// Sorted along z, each collider is paired only with those whose z extents overlap its own.
+			Collider[] all = colliders().ToArray();
+			float[] near = new float[all.Length];
+			for (int i = 0; i < all.Length; i++) {
+				near[i] = middle(all[i]).z - extent(all[i]);
+			}
+			Array.Sort(near, all);
+			Vector3[] middles = new Vector3[all.Length];
+			Transform[] roots = new Transform[all.Length];
+			for (int i = 0; i < all.Length; i++) {
+				middles[i] = middle(all[i]);
 				roots[i] = all[i].transform;
 				while (roots[i].parent != null) {
 					roots[i] = roots[i].parent;
@@ -40,10 +48,11 @@ namespace UnityEngine {
 			}
 			HashSet<Collider> present = new HashSet<Collider>(all);
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < all.Count; i++) {
-				for (int j = i + 1; j < all.Count; j++) {
-					Collider a = all[i], b = all[j];
-					if ((a.isTrigger || b.isTrigger) && roots[i] != roots[j] && overlap(a, b)) {
+			for (int i = 0; i < all.Length; i++) {
+				float far = middles[i].z + extent(all[i]);
+				for (int j = i + 1; j < all.Length && near[j] <= far; j++) {
+					if ((all[i].isTrigger || all[j].isTrigger) && roots[i] != roots[j] && overlap(all[i], middles[i], all[j], middles[j])) {
+						Collider a = all[i].id < all[j].id ? all[i] : all[j], b = a == all[i] ? all[j] : all[i];
 						now.Add((a, b));
 						tell(a, b, touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
 					}
@@ -90,24 +99,29 @@ namespace UnityEngine {
 			return c.transform.position + c.center;
 		}
 
+		private static float extent(Collider c) {
+			SphereCollider sphere = c as SphereCollider;
+			return sphere != null ? sphere.radius : halfSize((BoxCollider)c).z;
+		}
+
 		private static Vector3 halfSize(BoxCollider box) {
 			return box.size * 0.5f;
 		}
 
-		private static bool overlap(Collider a, Collider b) {
+		private static bool overlap(Collider a, Vector3 ma, Collider b, Vector3 mb) {
 			SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;
 			if (sa != null && sb != null) {
-				return (middle(a) - middle(b)).magnitude <= sa.radius + sb.radius;
+				Vector3 d = ma - mb;
+				return Vector3.Dot(d, d) <= (sa.radius + sb.radius) * (sa.radius + sb.radius);
 			}
 			if (sa != null || sb != null) {
 				SphereCollider sphere = sa ?? sb;
-				BoxCollider box = (BoxCollider)(sa != null ? b : a);
-				Vector3 p = middle(sphere), m = middle(box), h = halfSize(box);
+				Vector3 p = sa != null ? ma : mb, m = sa != null ? mb : ma, h = halfSize((BoxCollider)(sa != null ? b : a));
 				Vector3 nearest = new Vector3(Mathf.Clamp(p.x, m.x - h.x, m.x + h.x), Mathf.Clamp(p.y, m.y - h.y, m.y + h.y), Mathf.Clamp(p.z, m.z - h.z, m.z + h.z));
 				return (nearest - p).magnitude <= sphere.radius;
 			}
-			Vector3 d = middle(a) - middle(b), ha = halfSize((BoxCollider)a), hb = halfSize((BoxCollider)b);
-			return Mathf.Abs(d.x) <= ha.x + hb.x && Mathf.Abs(d.y) <= ha.y + hb.y && Mathf.Abs(d.z) <= ha.z + hb.z;
+			Vector3 gap = ma - mb, ha = halfSize((BoxCollider)a), hb = halfSize((BoxCollider)b);
+			return Mathf.Abs(gap.x) <= ha.x + hb.x && Mathf.Abs(gap.y) <= ha.y + hb.y && Mathf.Abs(gap.z) <= ha.z + hb.z;
 		}
 
 		private static bool hits(Collider c, Ray ray, out float distance) {
