@@ -1,0 +1,66 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests {
+
+	static bool Holds(string ai, string list, Unit unit) {
+		return ((ArrayList)Play.Field(Play.Get<AI>(ai), list)).Contains(unit.gameObject);
+	}
+
+	[Fact]
+	public void AHitUnitTurnsOnItsAttackerAndItsDeathIsSettled() {
+		Play.Load();
+		Unit unit = Play.Unit("Player", new Vector3(510, 20, 610), 4);
+		Unit friend = Play.Unit("Player", new Vector3(310, 20, 610), 4);
+		Unit enemy = Play.Unit("Enemy", new Vector3(510, 20, 650), 1);
+		Play.Mouse.addUnitToSelected(unit.gameObject);
+		Play.Mouse.addUnitToSelected(friend.gameObject);
+		Play.Mouse.makeGroup();
+		Play.Mouse.removeUnitFromSelected(friend.gameObject);
+		enemy.forceKill(unit.gameObject);
+		Assert.True(Play.Until(() => unit.getCurrentHealth() < 100, 5));
+		Assert.Equal("Killing", unit.getUnitState());
+		Assert.Same(enemy.gameObject, Play.Field(unit, "targetedEnemy"));
+		float blow = 100 - unit.getCurrentHealth();
+		float expected = enemy.getCalculatedAtk(unit.gameObject, string.Empty, false) - unit.getCalculatedDef();
+		Assert.InRange(blow, expected * 0.75f, expected * 3.5f);
+		unit.manipulateHealth(1 - unit.getCurrentHealth());
+		int lead = Play.Generation.getEnemyMoney() - Play.Generation.getPlayerMoney();
+		Assert.True(Play.Until(() => unit == null, 5));
+		Engine.RunFrame();
+		Assert.Equal(lead + 5, Play.Generation.getEnemyMoney() - Play.Generation.getPlayerMoney());
+		Assert.Equal(0, Play.Mouse.getSelectedAmount());
+		Assert.Null(friend.getGroup());
+		Assert.Equal(1, GameObject.Find("UnitList").transform.childCount);
+		Assert.False(Holds("AI_Player", "units", unit));
+		Assert.False(Holds("AI_Enemy", "units_opponent", unit));
+		Assert.Equal("Idle", enemy.getUnitState());
+	}
+
+	[Fact]
+	public void PatrollingAndOffensiveUnitsEngageAnEnemyThatComesNear() {
+		Play.Load();
+		Unit guard = Play.Unit("Player", new Vector3(150, 20, 410), 1);
+		Unit attacker = Play.Unit("Player", new Vector3(350, 20, 410), 10);
+		Unit enemy = Play.Unit("Enemy", new Vector3(250, 20, 750), 4);
+		guard.changeState("Patrol");
+		attacker.changeState("Offensive");
+		enemy.setDestination(new Vector3(250, 0, 410));
+		Assert.True(Play.Until(() => Play.Field(attacker, "targetedEnemy") == (object)enemy.gameObject, 30));
+		Assert.True(Play.Until(() => enemy == null, 30));
+		Assert.Equal("Patrolling", guard.getUnitState());
+	}
+
+	[Fact]
+	public void UnitsWalkingTogetherArePushedApart() {
+		Play.Load();
+		Unit a = Play.Unit("Player", new Vector3(410, 20, 610), 1);
+		Unit b = Play.Unit("Player", new Vector3(414, 20, 612), 1);
+		a.setDestination(new Vector3(410, 0, 810));
+		b.setDestination(new Vector3(410, 0, 810));
+		Play.Seconds(1.5f);
+		Assert.Equal("Going", a.getUnitState());
+		Assert.InRange((a.transform.position - b.transform.position).magnitude, 18, 25);
+	}
+}
