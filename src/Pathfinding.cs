@@ -58,7 +58,8 @@ public class Pathfinding : MonoBehaviour {
 			}
 
 			foreach (Node neighbour in grid.GetNeighbours(currentNode)) {
-				if (!neighbour.walkable || closedSet.Contains(neighbour)) {
+				// The target is entered even when blocked, as a target kept on the start's own node is.
+				if ((!neighbour.walkable && neighbour != targetNode) || closedSet.Contains(neighbour)) {
 					continue;
 				}
 

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class SceneLayout {
 
-	public static readonly string[] types = { "Water", "Forest", "Desert", "Mud", "Light" };
+	public static readonly string[] types = { "Water", "Forest", "Mud", "Desert", "Light" };
 	public static readonly Vector3 playerCastle = new Vector3(500, 20, 150);
 	public static readonly Vector3 enemyCastle = new Vector3(500, 20, 1550);
 
@@ -28,12 +28,12 @@ public static class SceneLayout {
 		world.AddComponent<Pathfinding>();
 		world.AddComponent<PathRequestManager>();
 
+		//home ground around each castle, and between them a lane of each terrain
 		ground("Light", 0, 1000, 0, 300, 0);
-		ground("Water", 0, 1000, 300, 575, 0);
-		ground("Forest", 0, 1000, 575, 850, 0);
-		ground("Mud", 0, 1000, 850, 1125, 0);
-		ground("Desert", 0, 1000, 1125, 1400, 0);
 		ground("Light", 0, 1000, 1400, 1700, 0);
+		for (int t = 0; t < 4; t++) {
+			ground(types[t], t * 250, t * 250 + 250, 300, 1400, 0);
+		}
 		//stands a little above the bands, so a ray down meets it first
 		ground("Outside", 700, 760, 820, 880, 1);
 
@@ -49,8 +49,8 @@ public static class SceneLayout {
 		GameObject enemySpawn = make("EnemySpawn", null, new Vector3(500, 20, 1440));
 
 		for (int t = 0; t < 4; t++) {
-			patrol(types[t], "Player", new Vector3(150 + t * 230, 20, 400), new Vector3(150 + t * 230, 20, 700));
-			patrol(types[t], "Enemy", new Vector3(150 + t * 230, 20, 1300), new Vector3(150 + t * 230, 20, 1000));
+			patrol(types[t], "Player", new Vector3(130 + t * 250, 20, 450), new Vector3(130 + t * 250, 20, 750));
+			patrol(types[t], "Enemy", new Vector3(130 + t * 250, 20, 1250), new Vector3(130 + t * 250, 20, 950));
 		}
 		patrol("Light", "Player", around(playerCastle));
 		patrol("Light", "Enemy", around(enemyCastle));

@@ -41,12 +41,12 @@ public class CombatTests {
 	[Fact]
 	public void PatrollingAndOffensiveUnitsEngageAnEnemyThatComesNear() {
 		Play.Load();
-		Unit guard = Play.Unit("Player", new Vector3(150, 20, 410), 1);
-		Unit attacker = Play.Unit("Player", new Vector3(350, 20, 410), 10);
-		Unit enemy = Play.Unit("Enemy", new Vector3(250, 20, 750), 4);
+		Unit guard = Play.Unit("Player", new Vector3(380, 20, 450), 2);
+		Unit attacker = Play.Unit("Player", new Vector3(420, 20, 410), 7);
+		Unit enemy = Play.Unit("Enemy", new Vector3(440, 20, 950), 4);
 		guard.changeState("Patrol");
 		attacker.changeState("Offensive");
-		enemy.setDestination(new Vector3(250, 0, 410));
+		enemy.setDestination(new Vector3(440, 0, 450));
 		Assert.True(Play.Until(() => Play.Field(attacker, "targetedEnemy") == (object)enemy.gameObject, 30));
 		Assert.True(Play.Until(() => enemy == null, 30));
 		Assert.Equal("Patrolling", guard.getUnitState());

@@ -27,15 +27,15 @@ public class PathTests {
 		Grid grid = Play.Get<Grid>("GameWorld");
 		Node start = grid.getNodeFromWorldPoint(unit.transform.position);
 		Assert.False(start.walkable);
-		unit.setDestination(new Vector3(510, 0, 470));
+		unit.setDestination(new Vector3(510, 0, 710));
 		Play.Seconds(3);
-		float speed = 20 * unit.getTerrainModifier("Water");
+		float speed = 20 * unit.getTerrainModifier(unit.getOnWhichTerrain());
 		Assert.InRange((unit.transform.position - new Vector3(510, 20, 410)).magnitude, speed * 2.8f, speed * 3.1f);
 		Assert.True(start.walkable);
 		Assert.False(grid.getNodeFromWorldPoint(unit.transform.position).walkable);
 		Assert.Equal(20, unit.transform.position.y);
 		Play.Seconds(15);
-		Assert.True((unit.transform.position - new Vector3(510, 20, 470)).magnitude <= 20);
+		Assert.True((unit.transform.position - new Vector3(510, 20, 710)).magnitude <= 20);
 		Assert.Equal("Idle", unit.getUnitState());
 		unit.setDestination(new Vector3(510, 0, 300));
 		Play.Seconds(1);

@@ -46,7 +46,7 @@ public class StanceTests {
 	[Fact]
 	public void OffensiveUnitsMarchOnTheEnemyCastleAndHitIt() {
 		Play.Load();
-		Unit unit = Play.Unit("Player", new Vector3(510, 20, 1100), 10);
+		Unit unit = Play.Unit("Player", new Vector3(870, 20, 1100), 10);
 		Castle castle = Play.Get<Castle>("EnemyCastle");
 		unit.changeState("Offensive");
 		Assert.True(Play.Until(() => castle.getCurrentHealth() < 1000, 120));
