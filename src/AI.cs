@@ -470,9 +470,9 @@ public class AI : MonoBehaviour {
 		if(units.Count == 0)
 			return;
 
-		// unts is the same list as units, so every removeUnit below also removes the unit from the
-		// master list of existing units.
-		ArrayList unts = units;
+		// unts is a copy of units, so the role picks below leave the master list of existing units
+		// whole.
+		ArrayList unts = new ArrayList(units);
 
 		if(units_defending.Count == 0)
 		{
