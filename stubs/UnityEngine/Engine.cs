@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public static class Engine {
 		public const float step = 0.02f;
-		public static int frameCount;
+		internal static int frameCount;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static int loading;
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
