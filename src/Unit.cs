@@ -493,15 +493,15 @@ public class Unit : MonoBehaviour {
 				//3. Gastar calculadas
 				float	ac_fo_mortality = 0f;
 				float	ac_fo_vida_gasta = 0f;
-				// calculateDamage returns 0 when defence is not below attack; 1e9 stands in for a
-				// fight that never ends.
+				// calculateDamage returns 0 when defence is not below attack, else a negative amount,
+				// so the times here are negative; -1e9 stands in for a fight that never ends.
 				if (calculateDamage(ac_fo_get_ataque, ac_tw_get_defense) == 0) {
-					ac_fo_mortality = 1000000000f;
+					ac_fo_mortality = -1000000000f;
 				} else {
 					ac_fo_mortality = ac_tw_currentHealth / calculateDamage(ac_fo_get_ataque, ac_tw_get_defense);
 				}
 				if (calculateDamage(ac_tw_getcalatk, ac_fo_getcaldef) == 0) {
-					ac_fo_vida_gasta = 1000000000f;
+					ac_fo_vida_gasta = -1000000000f;
 				} else {
 					ac_fo_vida_gasta = ac_fo_currentHealth / calculateDamage(ac_tw_getcalatk, ac_fo_getcaldef);
 				}

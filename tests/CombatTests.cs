@@ -50,6 +50,8 @@ public class CombatTests {
 		Assert.True(Play.Until(() => Play.Field(attacker, "targetedEnemy") == (object)enemy.gameObject, 30));
 		Assert.True(Play.Until(() => enemy == null, 30));
 		Assert.Equal("Patrolling", guard.getUnitState());
+		float z = attacker.transform.position.z;
+		Assert.True(Play.Until(() => attacker.transform.position.z > z + 50, 10));
 	}
 
 	[Fact]

@@ -43,5 +43,10 @@ public class PathTests {
 		Vector3 stopped = unit.transform.position;
 		Play.Seconds(1);
 		Assert.Equal(stopped, unit.transform.position);
+		// onto a diagonal neighbour held by another unit: the swapped start and target meet
+		unit.transform.position = new Vector3(510, 20, 610);
+		Unit other = Play.Unit("Player", new Vector3(530, 20, 630));
+		unit.setDestination(other.transform.position);
+		Assert.True(Play.Until(() => unit.getUnitState() == "Idle", 2));
 	}
 }

@@ -58,6 +58,14 @@ public class StanceTests {
 		Unit unit = Play.Unit("Player", new Vector3(10, 20, 700), 1);
 		unit.changeState("Strategic");
 		Assert.True(Play.Until(() => Play.Near(unit, Point("Patrol_Strategic", 0), 30), 60));
+		// an enemy that dies as it comes in sends no exit; a weak one after it is still hunted
+		Unit gone = Play.Unit("Enemy", new Vector3(900, 20, 1300), 4);
+		gone.transform.position = unit.transform.position + new Vector3(0, 0, 60);
+		Object.Destroy(gone.gameObject);
+		Engine.RunFrame();
+		Unit prey = Play.Unit("Enemy", unit.transform.position + new Vector3(0, 0, 80), 4);
+		prey.manipulateHealth(-90);
+		Assert.True(Play.Until(() => prey == null, 10));
 		unit.manipulateHealth(-60);
 		Assert.True(Play.Until(() => unit.getCurrentHealth() > 50, 60));
 		Assert.True(Play.Near(unit, SceneLayout.playerCastle, 170));
