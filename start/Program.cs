@@ -2,15 +2,18 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Plays a total war on the stand-in engine until the game asks for "GameOver" or quits, or the
+/// Plays a seeded total war on the stand-in engine until the game asks for "GameOver" or quits, or the
 /// time limit passes, printing the state every few game seconds and the result at the end.
 /// </summary>
 public static class Program {
 
 	const float timeLimit = 1800f;
 	const float reportEvery = 10f;
+	//seeds the draws, so every run plays the same war
+	const int seed = 7;
 
 	public static void Main() {
+		UnityEngine.Random.InitState(seed);
 		SceneLayout.Load(true);
 		float nextReport = 0f;
 		while (Time.time < timeLimit && Application.levelRequested != "GameOver" && !Application.quitRequested) {
