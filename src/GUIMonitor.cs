@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class GUIMonitor : MonoBehaviour {
 
 	public Text balanceText;
-	public float playerHealth = 1000f;
-	public float enemyHealth = 1000f;
+	private float playerHealth = 1000f;
+	private float enemyHealth = 1000f;
 
 	public void countBalance(string side, float health) {
 		if (side == "Player") {
