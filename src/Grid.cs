@@ -65,8 +65,8 @@ public class Grid : MonoBehaviour {
 
 	//14 a diagonal step, 10 a straight one
 	public int GetDistance(Node nodeA, Node nodeB) {
-		int dstX = Mathf.RoundToInt(Mathf.Abs(nodeA.gridX - nodeB.gridX));
-		int dstY = Mathf.RoundToInt(Mathf.Abs(nodeA.gridY - nodeB.gridY));
+		int dstX = System.Math.Abs(nodeA.gridX - nodeB.gridX);
+		int dstY = System.Math.Abs(nodeA.gridY - nodeB.gridY);
 		if (dstX > dstY) {
 			return 14 * dstY + 10 * (dstX - dstY);
 		}
