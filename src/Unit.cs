@@ -122,6 +122,7 @@ public class Unit : MonoBehaviour {
 	private bool toHoldPosition = false;
 	//timer for atks
 	private float timer = 0f;
+	private float timerUpdatedAt = -1f;
 	//terrain where unit is in
 	private string currentTerrain = string.Empty;
 	//distance between unit and target to start running from
@@ -826,7 +827,10 @@ public class Unit : MonoBehaviour {
 	}
 	//check if is it time to attack
 	private bool timeToAttack() {
-		timer += Time.deltaTime;
+		// The stances call it twice a frame (to run the timer while closing in, then in reach), so
+		// the timer gains one frame's time per frame.
+		timer += (timerUpdatedAt == Time.time) ? 0f : Time.deltaTime;
+		timerUpdatedAt = Time.time;
 		float speed = 0;
 		if (atkType == "Range") {
 			speed = rangeDelay;

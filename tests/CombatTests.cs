@@ -39,6 +39,32 @@ public class CombatTests {
 	}
 
 	[Fact]
+	public void UnitsInReachFireOnTheirAttackDelay() {
+		Play.Load();
+		Unit range = Play.Unit("Player", new Vector3(430, 20, 480), 7);
+		Unit melee = Play.Unit("Player", new Vector3(430, 20, 600), 2);
+		Unit enemy = Play.Unit("Enemy", new Vector3(430, 20, 640), 4);
+		range.forceKill(enemy.gameObject);
+		melee.forceKill(enemy.gameObject);
+		int[] shots = new int[2];
+		float[] timers = new float[2];
+		Unit[] shooters = { range, melee };
+		for (float t = 0; t < 6; t += Engine.step) {
+			Engine.RunFrame();
+			for (int i = 0; i < 2; i++) {
+				float timer = (float)Play.Field(shooters[i], "timer");
+				shots[i] += timer < timers[i] ? 1 : 0;
+				timers[i] = timer;
+				shooters[i].manipulateHealth(100);
+			}
+			enemy.manipulateHealth(100);
+		}
+		// a shot every 1.5 s and every 0.5 s
+		Assert.InRange(shots[0], 3, 4);
+		Assert.InRange(shots[1], 11, 12);
+	}
+
+	[Fact]
 	public void PatrollingAndOffensiveUnitsEngageAnEnemyThatComesNear() {
 		Play.Load();
 		Unit guard = Play.Unit("Player", new Vector3(380, 20, 450), 2);
