@@ -246,6 +246,7 @@ public class Unit : MonoBehaviour {
 		toHoldPosition = false;
 		patrolDestination = Vector3.zero;
 		patrolIndex = 0;
+		destinationNodeBefore = null;
 	}
 	//change unit state
 	public void changeState(string state) {

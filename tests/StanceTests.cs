@@ -48,6 +48,11 @@ public class StanceTests {
 		Play.Load();
 		Unit unit = Play.Unit("Player", new Vector3(870, 20, 1100), 10);
 		Castle castle = Play.Get<Castle>("EnemyCastle");
+		// put back on Offensive after a patrol, it marches afresh
+		unit.changeState("Offensive");
+		Play.Seconds(1);
+		unit.changeState("Patrol");
+		Play.Seconds(1);
 		unit.changeState("Offensive");
 		Assert.True(Play.Until(() => castle.getCurrentHealth() < 1000, 120));
 	}
