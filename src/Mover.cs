@@ -64,6 +64,13 @@ public class Mover : MonoBehaviour {
 		nodeBefore = thisNode;
 	}
 
+	//frees the node the unit holds, once the unit has died
+	public void freeNode(){
+		if(nodeBefore != null){
+			nodeBefore.setWalkable();
+		}
+	}
+
 	public void setSpeed(float speed){
 		this.speed = speed;
 	}

@@ -353,6 +353,7 @@ public class Unit : MonoBehaviour {
 		cp.removeFromRecover(this.gameObject);
 		cpInverse.removeFromAttacking(this.gameObject);
 		unitListItem_die();
+		mover.freeNode();
 		Destroy(gameObject);
 	}
 

@@ -25,10 +25,12 @@ public class CombatTests {
 		float blow = 100 - unit.getCurrentHealth();
 		float expected = enemy.getCalculatedAtk(unit.gameObject, string.Empty, false) - unit.getCalculatedDef();
 		Assert.InRange(blow, expected * 0.75f, expected * 3.5f);
+		Node node = Play.Get<Grid>("GameWorld").getNodeFromWorldPoint(unit.transform.position);
 		unit.manipulateHealth(1 - unit.getCurrentHealth());
 		int lead = Play.Generation.getEnemyMoney() - Play.Generation.getPlayerMoney();
 		Assert.True(Play.Until(() => unit == null, 5));
 		Engine.RunFrame();
+		Assert.True(node.walkable);
 		Assert.Equal(lead + 5, Play.Generation.getEnemyMoney() - Play.Generation.getPlayerMoney());
 		Assert.Equal(0, Play.Mouse.getSelectedAmount());
 		Assert.Null(friend.getGroup());
