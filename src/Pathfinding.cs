@@ -86,6 +86,10 @@ public class Pathfinding : MonoBehaviour {
 		yield return null;
 		if(pathSuccess){
 			waypoints = RetracePath(startNode, targetNode);
+			// A swapped start is the first waypoint, so the unit walks through the node the search started from.
+			if(startNode != grid.getNodeFromWorldPoint(startPos)){
+				waypoints = new[] { startNode.getWorldPosition() }.Concat(waypoints).ToArray();
+			}
 		}
 
 		requestManager.FinishedProcessingPath(waypoints, pathSuccess);
@@ -144,8 +148,8 @@ public class Pathfinding : MonoBehaviour {
 		List<Node> path = new List<Node>();
 		Node currentNode = endNode;
 		
-		// The start node only gives the first step's direction: it is no waypoint, since the unit
-		// is already there.
+		// The start node only gives the first step's direction: it is no waypoint here, since the
+		// unit is already there or FindPath puts a swapped start first.
 		while (currentNode != startNode) {
 			path.Add(currentNode);
 			currentNode = currentNode.parent;

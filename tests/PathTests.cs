@@ -49,4 +49,15 @@ public class PathTests {
 		unit.setDestination(other.transform.position);
 		Assert.True(Play.Until(() => unit.getUnitState() == "Idle", 2));
 	}
+
+	[Fact]
+	public void AWalkFromASwappedStartGoesThroughItAroundTheOutsideBlock() {
+		Play.Load();
+		Grid grid = Play.Get<Grid>("GameWorld");
+		Unit unit = Play.Unit("Player", new Vector3(690, 20, 850), 2);
+		unit.setDestination(new Vector3(790, 0, 850));
+		bool outside = false;
+		Assert.True(Play.Until(() => { outside |= grid.getNodeFromWorldPoint(unit.transform.position).getTerrain() == "Outside"; return unit.getUnitState() == "Idle"; }, 30));
+		Assert.False(outside);
+	}
 }

@@ -82,6 +82,6 @@ public class StanceTests {
 		Unit unit = Play.Unit("Player", new Vector3(410, 20, 410));
 		unit.changeState("HoldPosition");
 		unit.transform.position = new Vector3(410, 20, 530);
-		Assert.True(Play.Until(() => Play.Near(unit, new Vector3(410, 20, 410), 30), 60));
+		Assert.True(Play.Until(() => Play.Near(unit, new Vector3(410, 20, 410), 20), 60));
 	}
 }
