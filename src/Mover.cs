@@ -236,9 +236,10 @@ public class Mover : MonoBehaviour {
 
 	private void getCloser(){
 		// Steered among the units met, once a frame before the step; destroyed ones are dropped.
+		// The push stays under half the step, so a steered unit still gains on its waypoint.
 		unitsToAvoid.RemoveAll(other => other == null);
 		if(unitsToAvoid.Count > 0){
-			transform.position += (avoid_rule_1() + avoid_rule_2() + avoid_rule_3()) * Time.deltaTime;
+			transform.position += Vector3.MoveTowards(Vector3.zero, (avoid_rule_1() + avoid_rule_2() + avoid_rule_3()) * Time.deltaTime, speed * Time.deltaTime / 2);
 		}
 		if(!avoiding){
 			Vector3 dir = (destination - transform.position).normalized;

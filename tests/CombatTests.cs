@@ -83,14 +83,18 @@ public class CombatTests {
 	}
 
 	[Fact]
-	public void UnitsWalkingTogetherArePushedApart() {
+	public void UnitsWalkingTogetherArePushedApartYetAllArrive() {
 		Play.Load();
 		Unit a = Play.Unit("Player", new Vector3(410, 20, 610), 1);
 		Unit b = Play.Unit("Player", new Vector3(414, 20, 612), 1);
-		a.setDestination(new Vector3(410, 0, 810));
-		b.setDestination(new Vector3(410, 0, 810));
-		Play.Seconds(1.5f);
+		// a Light unit is slow on Forest: it comes last, to where the others stand
+		Unit slow = Play.Unit("Player", new Vector3(430, 20, 760), 10);
+		foreach (Unit unit in new[] { a, b, slow }) {
+			unit.setDestination(new Vector3(410, 0, 810));
+		}
+		Play.Seconds(3);
 		Assert.Equal("Going", a.getUnitState());
 		Assert.InRange((a.transform.position - b.transform.position).magnitude, 18, 25);
+		Assert.True(Play.Until(() => a.getUnitState() == "Idle" && b.getUnitState() == "Idle" && slow.getUnitState() == "Idle", 30));
 	}
 }

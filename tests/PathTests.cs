@@ -32,11 +32,11 @@ public class PathTests {
 		float speed = 20 * unit.getTerrainModifier(unit.getOnWhichTerrain());
 		Assert.InRange((unit.transform.position - new Vector3(510, 20, 410)).magnitude, speed * 2.8f, speed * 3.1f);
 		Assert.True(start.walkable);
-		Assert.False(grid.getNodeFromWorldPoint(unit.transform.position).walkable);
 		Assert.Equal(20, unit.transform.position.y);
 		Play.Seconds(15);
 		Assert.True((unit.transform.position - new Vector3(510, 20, 710)).magnitude <= 20);
 		Assert.Equal("Idle", unit.getUnitState());
+		Assert.False(grid.getNodeFromWorldPoint(unit.transform.position).walkable);
 		unit.setDestination(new Vector3(510, 0, 300));
 		Play.Seconds(1);
 		unit.stop_moving();
