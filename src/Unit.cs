@@ -213,12 +213,20 @@ public class Unit : MonoBehaviour {
 		notifyAI("YU_new");
 	}
 	public void goToAPoint(Vector3 destination, bool strategic = false, bool intoTheEnemy = false) {
+		this.destination = destination;
 		mover.setDestination(destination, strategic, intoTheEnemy);
+	}
+	//walk to a point: asked once, and again only when that walk has ended short of it
+	private void walkTo(Vector3 point) {
+		if (destination != point || mover.reached) {
+			goToAPoint(point, true);
+		}
 	}
 	public void stop_moving() {
 		if (mover) {
 			mover.stop();
 		}
+		destination = Vector3.zero;
 	}
 	/// <summary>
 	/// toHoldPosition is assigned after changeState because cancelAllStates clears it; swapping
@@ -615,7 +623,7 @@ public class Unit : MonoBehaviour {
 				// Within 20 units of the hold point counts as arrived, avoiding jitter around the
 				// exact spot.
 				if (dist > distance_reach_close_constant) {
-					goToAPoint(positionToHold, true);
+					walkTo(positionToHold);
 				} else {
 					stop_moving();
 				}
@@ -691,7 +699,7 @@ public class Unit : MonoBehaviour {
 				//reset patrolling around castle
 				reset_patrolling_movement();
 				if (((Vector3)patrolPointsCastle[1] - transform.position).magnitude > distance_reach_close_constant) {
-					goToAPoint((Vector3)patrolPointsCastle[1], true);
+					walkTo((Vector3)patrolPointsCastle[1]);
 				} else {
 					//stop moving
 					stop_moving();
@@ -750,14 +758,15 @@ public class Unit : MonoBehaviour {
 	}
 
 	private bool isWeakEnemyNearby() {
-		// Flee data is cleared on each call and set only when the verdict is "stronger".
-		fleeFromStronger = false;
-		fleeTarget = null;
 		//if bound
 		if (strategic_bound) {
 			return true;
 		}
 		if (enemiesNearby.Count > 0) {
+			// Flee data is cleared only here, where an enemy is near to judge again, and set only
+			// when the verdict is "stronger".
+			fleeFromStronger = false;
+			fleeTarget = null;
 			ArrayList decisionForAtk = chooseWeakerEnemyToAttack();
 			if ((string)decisionForAtk[0] == "weaker") {
 				targetedEnemy = (GameObject)decisionForAtk[1];
@@ -824,7 +833,7 @@ public class Unit : MonoBehaviour {
 			fleeTarget = null;			
 			return false;
 		}
-		goToAPoint((Vector3)patrolPointsCastle[1], true);
+		walkTo((Vector3)patrolPointsCastle[1]);
 		return true;
 	}
 	//check if is it time to attack

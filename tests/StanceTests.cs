@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -5,6 +6,15 @@ public class StanceTests {
 
 	static Vector3 Point(string patrol, int index) {
 		return GameObject.Find(patrol).transform.GetChild(index).position;
+	}
+
+	//runs frames until the condition holds or the seconds pass, keeping the longest path queue seen
+	static bool Until(System.Func<bool> condition, float seconds, ref int queue) {
+		ICollection requests = (ICollection)Play.Field(Play.Get<PathRequestManager>("GameWorld"), "pathRequestQueue");
+		int longest = queue;
+		bool held = Play.Until(() => { longest = System.Math.Max(longest, requests.Count); return condition(); }, seconds);
+		queue = longest;
+		return held;
 	}
 
 	[Fact]
@@ -71,17 +81,42 @@ public class StanceTests {
 		Unit prey = Play.Unit("Enemy", unit.transform.position + new Vector3(0, 0, 80), 4);
 		prey.manipulateHealth(-90);
 		Assert.True(Play.Until(() => prey == null, 10));
+		// two go home at once, each asking for its path once
+		Unit other = Play.Unit("Player", new Vector3(880, 20, 1100), 4);
+		other.changeState("Strategic");
+		Play.Seconds(1);
 		unit.manipulateHealth(-60);
-		Assert.True(Play.Until(() => unit.getCurrentHealth() > 50, 60));
+		other.manipulateHealth(-60);
+		int queue = 0;
+		Assert.True(Until(() => unit.getCurrentHealth() > 50, 90, ref queue));
 		Assert.True(Play.Near(unit, SceneLayout.playerCastle, 170));
+		Assert.True(Until(() => other.getCurrentHealth() > 50, 90, ref queue));
+		Assert.True(Play.Near(other, SceneLayout.playerCastle, 170));
+		Assert.InRange(queue, 0, 3);
+	}
+
+	[Fact]
+	public void AStrategicUnitFleesAStrongerEnemyUntilItIsHome() {
+		Play.Load();
+		Unit unit = Play.Unit("Player", new Vector3(450, 20, 400), 6);
+		unit.changeState("Strategic");
+		// it keeps fleeing once the enemy is out of its steering area, till it is on Light ground
+		Play.Unit("Enemy", new Vector3(450, 20, 480), 2);
+		Assert.True(Play.Until(() => unit.getUnitState() == "Defensive", 30));
+		Assert.Equal("Light", unit.getOnWhichTerrain());
 	}
 
 	[Fact]
 	public void HoldingUnitsComeBackToTheirPlace() {
 		Play.Load();
 		Unit unit = Play.Unit("Player", new Vector3(410, 20, 410));
+		Unit other = Play.Unit("Player", new Vector3(610, 20, 600), 4);
 		unit.changeState("HoldPosition");
+		other.changeState("HoldPosition");
 		unit.transform.position = new Vector3(410, 20, 530);
-		Assert.True(Play.Until(() => Play.Near(unit, new Vector3(410, 20, 410), 20), 60));
+		other.transform.position = new Vector3(680, 20, 670);
+		int queue = 0;
+		Assert.True(Until(() => Play.Near(unit, new Vector3(410, 20, 410), 20) && Play.Near(other, new Vector3(610, 20, 600), 20), 60, ref queue));
+		Assert.InRange(queue, 0, 3);
 	}
 }
