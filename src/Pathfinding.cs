@@ -86,7 +86,8 @@ public class Pathfinding : MonoBehaviour {
 		yield return null;
 		if(pathSuccess){
 			waypoints = RetracePath(startNode, targetNode);
-			// A swapped start is the first waypoint, so the unit walks through the node the search started from.
+			// A swapped start is the first waypoint, so the unit walks through the node the search
+			// started from.
 			if(startNode != grid.getNodeFromWorldPoint(startPos)){
 				waypoints = new[] { startNode.getWorldPosition() }.Concat(waypoints).ToArray();
 			}
