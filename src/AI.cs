@@ -757,10 +757,11 @@ public class AI : MonoBehaviour {
 		//If someone is attacking your castle (more than 3 units inside castlerange)
 		if(isCastleBeingAttacked())
 		{
-			// Returning here skips setActionForIdles, so idle units get no action while defense is
-			// already active.
-			if(AI_state == "DEFENSE")
+			// While defense is already active, only idle (new) units get an action.
+			if(AI_state == "DEFENSE"){
+				setActionForIdles();
 				return;
+			}
 
 			//Units to deffensive mode
 			processingUnits = getUnitsForAction("DefendCastle",countUnits(units_opponent_inYourCastleRange));
@@ -771,8 +772,10 @@ public class AI : MonoBehaviour {
 		{
 			
 			//If attack is already in charge, dont mess it
-			if(AI_state == "ATTACK")
+			if(AI_state == "ATTACK"){
+				setActionForIdles();
 				return;
+			}
 			
 			//Send units to attack opponent castle and kill units that goes inside range
 			processingUnits = getUnitsForAction("AttackCastle",countUnits(units));

@@ -14,6 +14,16 @@ public class ControlTests {
 		return count;
 	}
 
+	//the states of a side's units that the condition picks
+	static bool Any(string side, System.Func<string, bool> condition) {
+		foreach (GameObject unit in GameObject.FindGameObjectsWithTag("Unit")) {
+			if (unit.GetComponent<Unit>().getUnitSide() == side && condition(unit.GetComponent<Unit>().getUnitState())) {
+				return true;
+			}
+		}
+		return false;
+	}
+
 	[Fact]
 	public void TheAIBuysTracksAndSwitchesBetweenStrategyAttackAndDefense() {
 		Play.Load(false, true);
@@ -30,16 +40,24 @@ public class ControlTests {
 		Assert.Equal(6, Units("Enemy"));
 		Assert.Equal("ATTACK", Play.Field(ai, "AI_state"));
 		Assert.NotEmpty((ArrayList)Play.Field(ai, "units_offensive"));
+		// a unit bought in ATTACK, and one in DEFENSE, gets that mode's order
+		Play.Generation.currentMoneyEnemy = 10;
+		Play.Seconds(0.1f);
+		Assert.Equal(7, Units("Enemy"));
+		Assert.False(Any("Enemy", state => state != "Offensive"));
 		for (int i = 0; i < 4; i++) {
 			Play.Unit("Player", SceneLayout.enemyCastle + new Vector3(-60 + 40 * i, 0, -120));
 		}
 		Play.Seconds(0.1f);
 		Assert.Equal(4, ((ArrayList)Play.Field(ai, "units_opponent_inYourCastleRange")).Count);
 		Assert.Equal("DEFENSE", Play.Field(ai, "AI_state"));
+		Play.Generation.currentMoneyEnemy = 10;
+		Play.Seconds(0.1f);
+		Assert.False(Any("Enemy", state => state == "Idle"));
 		Assert.False(ai.AI_activation());
 		Play.Generation.currentMoneyEnemy = 10;
 		Play.Seconds(0.1f);
-		Assert.Equal(6, Units("Enemy"));
+		Assert.Equal(8, Units("Enemy"));
 	}
 
 	[Fact]
