@@ -17,7 +17,7 @@ public class StrategyCamera : MonoBehaviour {
         // Horizontal axis input moves along local X, Vertical along local Y.
         var verticalMove = Input.GetAxis("Horizontal") * sensitivityX;
         var horizontalMove = Input.GetAxis("Vertical") * sensitivityY;
-        if (Camera.current != null) {
+        if (Camera.main != null) {
             this.camTransform.Translate(new Vector3(verticalMove, horizontalMove, 0));
         }
 

@@ -13,10 +13,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Camera current {
-			get { return main; }
-		}
-
 		public Rect pixelRect {
 			get { return new Rect(0f, 0f, Screen.width, Screen.height); }
 		}
