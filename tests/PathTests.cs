@@ -33,6 +33,15 @@ public class PathTests {
 		Assert.InRange((unit.transform.position - new Vector3(510, 20, 410)).magnitude, speed * 2.8f, speed * 3.1f);
 		Assert.True(start.walkable);
 		Assert.Equal(20, unit.transform.position.y);
+		// asked again mid-walk, it waits where it stands for its path, queued behind two others
+		for (int i = 0; i < 2; i++) {
+			PathRequestManager.RequestPath(new Vector3(105, 0, 405), new Vector3(305, 0, 405), false, false, unit.gameObject, (path, ok) => { });
+		}
+		Vector3 asked = unit.transform.position;
+		unit.setDestination(new Vector3(510, 0, 710));
+		Engine.RunFrame();
+		Engine.RunFrame();
+		Assert.Equal(asked, unit.transform.position);
 		Play.Seconds(15);
 		Assert.True((unit.transform.position - new Vector3(510, 20, 710)).magnitude <= 20);
 		Assert.Equal("Idle", unit.getUnitState());
