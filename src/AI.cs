@@ -394,9 +394,9 @@ public class AI : MonoBehaviour {
 		ArrayList list = new ArrayList();
 		if(countUnits(units_opponent) > 0){
 			startIndex = 3; // starts with kill
-			// Random.Range with int bounds excludes the upper bound, so subtracting 1 never picks
-			// the last opponent unit; with one opponent the range is 0 to 0 and returns 0.
-			int rand_num = Random.Range(0, countUnits(units_opponent)-1);
+			// Random.Range with int bounds excludes the upper bound, so any opponent unit can be
+			// picked; with one opponent the range is 0 to 1 and returns 0.
+			int rand_num = Random.Range(0, countUnits(units_opponent));
 			GameObject target = (GameObject)units_opponent[rand_num];
 			list.Add(target);
 		}
@@ -405,8 +405,8 @@ public class AI : MonoBehaviour {
 		{
 			GameObject unit = (GameObject)units[i];
 			// Index 3 is "Kill" and 4 is "Offensive" in the states list; the exclusive upper bound
-			// minus 1 means "Patrol" at index 7 is never chosen.
-			int rand_str = Random.Range(startIndex, countUnits(states)-1);
+			// lets "Patrol" at index 7 be chosen too.
+			int rand_str = Random.Range(startIndex, countUnits(states));
 			unit_DO(unit,(string)states[rand_str],list);
 		}
 	}
@@ -489,7 +489,7 @@ public class AI : MonoBehaviour {
 						defender = findUnit(unts,"Defensive",string.Empty,0,string.Empty,string.Empty);
 						if(defender == null)
 						{
-							// rand=true picks a random index that can never be the last element;
+							// rand=true picks a random index, the last element included;
 							// with one unit the index is 0.
 							defender = findUnit(unts,string.Empty,string.Empty,0,string.Empty,string.Empty,true);
 						}
@@ -684,7 +684,7 @@ public class AI : MonoBehaviour {
 	{
 		GameObject foundUnit = null;
 		if(rand){
-			int amount = Random.Range(0, units_list.Count-1);
+			int amount = Random.Range(0, units_list.Count);
 			if(units_list[amount] != null)
 				foundUnit = (GameObject)units_list[amount];
 		} else if(currentAction != string.Empty){
@@ -713,7 +713,7 @@ public class AI : MonoBehaviour {
 				if(list.Count == 0)
 					break;
 			
-				int rand_num = Random.Range(0, list.Count-1);
+				int rand_num = Random.Range(0, list.Count);
 				if(list[rand_num] != null)
 				{
 					gotUnits.Add((GameObject)list[rand_num]);
