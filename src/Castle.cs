@@ -112,10 +112,10 @@ public class Castle : MonoBehaviour {
 	}
 
 	public bool getDamage(float amountEnemyAtk){
-		if(def < amountEnemyAtk)
+		if(def < amountEnemyAtk && currentHealth > 0)
 		{
 			// Damage is attack minus defense, e.g. attack 30 against defense 15 removes 15 health;
-			// attacks at or below defense do nothing.
+			// attacks at or below defense, and hits on a fallen castle, do nothing.
 			float attack = (def - amountEnemyAtk);
 			return manipulateHealth(attack);
 		}
