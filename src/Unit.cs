@@ -65,6 +65,8 @@ public class Unit : MonoBehaviour {
 	protected ArrayList patrolPoints = new ArrayList();
 	//points of patrolling around castle for defensive units
 	protected ArrayList patrolPointsCastle = new ArrayList();
+	//recovery and flee point: point 1 of the castle patrol
+	private Vector3 recoveryPoint;
 	//points of patrolling around castle from strategic units
 	protected ArrayList patrolPointsStrategic = new ArrayList();
 	//position to hold on
@@ -408,12 +410,13 @@ public class Unit : MonoBehaviour {
 	}
 	//get patrol points from patrol points points father
 	private void setPatrolPointsCastle() {
-		// Castle patrol points are shared by all types of one side; index 1 of this list is also
-		// used as the recovery and flee point.
+		// Castle patrol points are shared by all types of one side; point 1 is also kept as the
+		// recovery and flee point, which a defensive patrol's reversal of this list leaves alone.
 		GameObject patrol = GameObject.FindGameObjectWithTag("Patrol_Light_" + unitSide);
 		for (int i = 0, n = patrol.transform.childCount; i < n; i++) {
 			patrolPointsCastle.Add(patrol.transform.GetChild(i).transform.position);
 		}
+		recoveryPoint = (Vector3)patrolPointsCastle[1];
 	}
 	//patrolling movement 
 	//---changed for deal with bound by strategic units
@@ -698,8 +701,8 @@ public class Unit : MonoBehaviour {
 			if (currentHealth <= maxHealth/2 && !strategic_bound) {
 				//reset patrolling around castle
 				reset_patrolling_movement();
-				if (((Vector3)patrolPointsCastle[1] - transform.position).magnitude > distance_reach_close_constant) {
-					walkTo((Vector3)patrolPointsCastle[1]);
+				if ((recoveryPoint - transform.position).magnitude > distance_reach_close_constant) {
+					walkTo(recoveryPoint);
 				} else {
 					//stop moving
 					stop_moving();
@@ -833,7 +836,7 @@ public class Unit : MonoBehaviour {
 			fleeTarget = null;			
 			return false;
 		}
-		walkTo((Vector3)patrolPointsCastle[1]);
+		walkTo(recoveryPoint);
 		return true;
 	}
 	//check if is it time to attack
