@@ -4,24 +4,15 @@ using Xunit;
 
 public class ControlTests {
 
-	static int Units(string side) {
+	//a side's units, or those of them whose state the condition picks
+	static int Units(string side, System.Func<string, bool> condition = null) {
 		int count = 0;
 		foreach (GameObject unit in GameObject.FindGameObjectsWithTag("Unit")) {
-			if (unit.GetComponent<Unit>().getUnitSide() == side) {
+			if (unit.GetComponent<Unit>().getUnitSide() == side && (condition == null || condition(unit.GetComponent<Unit>().getUnitState()))) {
 				count++;
 			}
 		}
 		return count;
-	}
-
-	//the states of a side's units that the condition picks
-	static bool Any(string side, System.Func<string, bool> condition) {
-		foreach (GameObject unit in GameObject.FindGameObjectsWithTag("Unit")) {
-			if (unit.GetComponent<Unit>().getUnitSide() == side && condition(unit.GetComponent<Unit>().getUnitState())) {
-				return true;
-			}
-		}
-		return false;
 	}
 
 	[Fact]
@@ -44,7 +35,7 @@ public class ControlTests {
 		Play.Generation.currentMoneyEnemy = 10;
 		Play.Seconds(0.1f);
 		Assert.Equal(7, Units("Enemy"));
-		Assert.False(Any("Enemy", state => state != "Offensive"));
+		Assert.Equal(0, Units("Enemy", state => state != "Offensive"));
 		for (int i = 0; i < 4; i++) {
 			Play.Unit("Player", SceneLayout.enemyCastle + new Vector3(-60 + 40 * i, 0, -120));
 		}
@@ -53,7 +44,7 @@ public class ControlTests {
 		Assert.Equal("DEFENSE", Play.Field(ai, "AI_state"));
 		Play.Generation.currentMoneyEnemy = 10;
 		Play.Seconds(0.1f);
-		Assert.False(Any("Enemy", state => state == "Idle"));
+		Assert.Equal(0, Units("Enemy", state => state == "Idle"));
 		Assert.False(ai.AI_activation());
 		Play.Generation.currentMoneyEnemy = 10;
 		Play.Seconds(0.1f);
