@@ -57,7 +57,7 @@ public class Bullet : MonoBehaviour {
 	}
 
 	public void shoot(){
-		Rigidbody rb = gameObject.GetComponent<Rigidbody>() as Rigidbody;
+		Rigidbody rb = gameObject.GetComponent<Rigidbody>();
 		Vector3 dir = target.transform.position - sender.transform.position;
 		float dist = dir.magnitude;
 		// Normalizes the direction so the force does not grow with distance; equal positions

@@ -121,7 +121,7 @@ public class CastleProtection : MonoBehaviour {
 		Quaternion rot = castle.transform.rotation;
 		// The bullet spawns at the castle's position and uses its rotation.
 		GameObject bullet_dup = Instantiate(bullet,castle.transform.position,rot) as GameObject;
-		Bullet bulletScript = bullet_dup.GetComponent<Bullet>() as Bullet;
+		Bullet bulletScript = bullet_dup.GetComponent<Bullet>();
 		// Sender is set before target, so the bullet reads the castle's attack without needing the
 		// target.
 		bulletScript.setSender(castle.gameObject);

@@ -1414,10 +1414,8 @@ public class Unit : MonoBehaviour {
 			// Only Unit-tagged objects are searched, so a castle target is never reported as
 			// existing.
 			GameObject[] auxProbe = GameObject.FindGameObjectsWithTag("Unit");
-			GameObject tg;
 			foreach(GameObject probeIT in auxProbe) {
-				tg = probeIT as GameObject;
-				if(tg == targetedEnemy) {
+				if(probeIT == targetedEnemy) {
 					return true;
 				}
 			}

@@ -105,7 +105,7 @@ public class UnitListItem : MonoBehaviour{
             ArrayList currentGroups = mm.getGroups();
             foreach (Group gr in currentGroups) {
                 // Compares references, so an equal but different group does not match.
-                if ((object)group == (object)gr) {
+                if (group == gr) {
                     ArrayList addList = group.getUnits();
                     mm.deselectUnits();
                     foreach (GameObject obj in addList) {
