@@ -112,7 +112,7 @@ public class AI : MonoBehaviour {
 
 	void makeUnit()
 	{
-		Unit newUnit = UG.createUnit(AI_side);
+		UG.createUnit(AI_side);
 	}
 
 	void getCastles()
@@ -703,21 +703,20 @@ public class AI : MonoBehaviour {
 	ArrayList findUnits(ArrayList units_list,string type="",string atkType="",float health=0f,string currentAction="",string onTerrain="",bool rand=false,int amount = 0)
 	{
 		ArrayList gotUnits = new ArrayList();
-		ArrayList list = units_list;
 
 		if(rand){
 			// Loops amount+1 times and removes each picked unit from the passed list itself, so
 			// the caller's list shrinks.
 			for(int i=0; i < (amount+1); i++)
 			{
-				if(list.Count == 0)
+				if(units_list.Count == 0)
 					break;
 			
-				int rand_num = Random.Range(0, list.Count);
-				if(list[rand_num] != null)
+				int rand_num = Random.Range(0, units_list.Count);
+				if(units_list[rand_num] != null)
 				{
-					gotUnits.Add((GameObject)list[rand_num]);
-					removeUnit(list,(GameObject)list[rand_num]);
+					gotUnits.Add((GameObject)units_list[rand_num]);
+					removeUnit(units_list,(GameObject)units_list[rand_num]);
 				}
 			}
 		} else if(currentAction != string.Empty)

@@ -116,7 +116,7 @@ public class MouseManipulation : MonoBehaviour {
 				if(Input.GetMouseButtonDown (1)){
 					// IF CLICK ON OPEN TERRAIN - SET GO
 					if(tag == "Desert" || tag == "Forest" || tag == "Water" || tag == "Mud" || tag == "Light"){
-						GameObject go = Instantiate(selectedPoint, hit.point, hit.transform.rotation) as GameObject;
+						Instantiate(selectedPoint, hit.point, hit.transform.rotation);
 						selected_units_GO(hit.point);
 					}
 

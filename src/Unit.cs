@@ -382,11 +382,9 @@ public class Unit : MonoBehaviour {
 			if ( mover.reached) {
 				// changeState runs before the notification, so the AI already sees the unit as
 				// Idle.
-				ArrayList additionalInfo;
-				ArrayList toUse = new ArrayList(); 
-				toUse.Add(toHoldPosition);
+				ArrayList additionalInfo = new ArrayList(); 
+				additionalInfo.Add(toHoldPosition);
 				changeState("Idle");
-				additionalInfo = toUse;
 				notifyAI("YU_reachedPosition", additionalInfo);
 			}
 		}
@@ -464,8 +462,7 @@ public class Unit : MonoBehaviour {
 	}
 	//return atk speed
 	public float getAtkSpeed() {
-		float speed = (atkType == "Melee") ? meleeDelay : rangeDelay;
-		return speed;
+		return (atkType == "Melee") ? meleeDelay : rangeDelay;
 	}
 	//choose the weaker enemy to attack
 	private ArrayList chooseWeakerEnemyToAttack() {

@@ -47,9 +47,8 @@ public class UnitGeneration : MonoBehaviour {
 
     //base setups//----------------------------------------------------------------------------//
     void Start() {
-        GameObject tempObject = GameObject.FindGameObjectWithTag("infoscreen");
         // Start shows the player's starting money here at once, so the counter never stays blank.
-        infoScreen = tempObject.transform.FindChild("CurrentMoney").GetComponent<Text>();
+        infoScreen = GameObject.FindGameObjectWithTag("infoscreen").transform.FindChild("CurrentMoney").GetComponent<Text>();
         updateMoneyPlayer(0);
         // The method is found by its name as a string; renaming it stops the income without an
         // error.
@@ -141,7 +140,6 @@ public class UnitGeneration : MonoBehaviour {
             Vector3 spawnPosition = getFreeSpawnPosition(playerSpawn.transform.position);
             Unit unitAsType =  Instantiate(currentType, spawnPosition, playerSpawn.transform.rotation) as Unit;
             unitAsType.name = "PlayerUnit";
-            unitAsType = unitAsType.GetComponent<Unit>();
             // Only player units get a list entry, and it is added before the side and the Idle
             // state are set.
             addUnitToUnitList(unitAsType);
@@ -155,7 +153,6 @@ public class UnitGeneration : MonoBehaviour {
             Vector3 spawnPosition = getFreeSpawnPosition(enemySpawn.transform.position);
             Unit unitAsType = Instantiate(currentType, spawnPosition, enemySpawn.transform.rotation) as Unit;
             unitAsType.name = "EnemyUnit";
-            unitAsType = unitAsType.GetComponent<Unit>();
             unitAsType.setUnitSide("Enemy");
             unitAsType.changeState("Idle");
             // Enemy units show their selection marker at once, tinted red at 80% opacity, to mark
