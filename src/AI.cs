@@ -207,11 +207,11 @@ public class AI : MonoBehaviour {
 				}
 			break;
 			case "YU_changedState":
-				string currentState_1 = (string)additionalInfo[0];
+				string stateBefore = (string)additionalInfo[0];
 				string nextState = (string)additionalInfo[1];
 				// Only the old state's list is cleared; adding to the new state's list is left to
 				// whoever set the new state.
-				removeUnitFromState(go,currentState_1);
+				removeUnitFromState(go,stateBefore);
 			break;
 		}
 	}
@@ -292,13 +292,13 @@ public class AI : MonoBehaviour {
 			case "AttackCastleFree":
 				for(int i=0; i < units.Count; i++)
 				{
-					GameObject name = (GameObject)units[i];
-					float hp = name.GetComponent<Unit>().getCurrentHealth();
-					float max_hp = name.GetComponent<Unit>().getMaxHealth();
+					GameObject unit = (GameObject)units[i];
+					float hp = unit.GetComponent<Unit>().getCurrentHealth();
+					float max_hp = unit.GetComponent<Unit>().getMaxHealth();
 					// Only units at exactly full health qualify.
 					if(max_hp - hp == 0)
 					{
-						gotUnits.Add(name);
+						gotUnits.Add(unit);
 					}
 				}
 			break;
@@ -310,11 +310,11 @@ public class AI : MonoBehaviour {
 				// A unit qualifies once it has lost more than 20 health.
 				float diff = 20f;
 				for(int i=0; i < units.Count; i++){
-					GameObject name = (GameObject)units[i];
-					float hp = name.GetComponent<Unit>().getCurrentHealth();
-					float max = name.GetComponent<Unit>().getMaxHealth();
+					GameObject unit = (GameObject)units[i];
+					float hp = unit.GetComponent<Unit>().getCurrentHealth();
+					float max = unit.GetComponent<Unit>().getMaxHealth();
 					if(max - hp > diff){
-						gotUnits.Add(name);
+						gotUnits.Add(unit);
 					}
 				}
 			break;
@@ -684,9 +684,9 @@ public class AI : MonoBehaviour {
 	{
 		GameObject foundUnit = null;
 		if(rand){
-			int amount = Random.Range(0, units_list.Count);
-			if(units_list[amount] != null)
-				foundUnit = (GameObject)units_list[amount];
+			int rand_num = Random.Range(0, units_list.Count);
+			if(units_list[rand_num] != null)
+				foundUnit = (GameObject)units_list[rand_num];
 		} else if(currentAction != string.Empty){
 			foreach(GameObject go in units_list)
 			{

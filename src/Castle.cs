@@ -116,8 +116,8 @@ public class Castle : MonoBehaviour {
 		{
 			// Damage is attack minus defense, e.g. attack 30 against defense 15 removes 15 health;
 			// attacks at or below defense, and hits on a fallen castle, do nothing.
-			float attack = (def - amountEnemyAtk);
-			return manipulateHealth(attack);
+			float damage = (def - amountEnemyAtk);
+			return manipulateHealth(damage);
 		}
 		return false;
 	}

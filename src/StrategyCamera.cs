@@ -15,10 +15,10 @@ public class StrategyCamera : MonoBehaviour {
 
     void Update() {
         // Horizontal axis input moves along local X, Vertical along local Y.
-        var verticalMove = Input.GetAxis("Horizontal") * sensitivityX;
-        var horizontalMove = Input.GetAxis("Vertical") * sensitivityY;
+        var horizontalMove = Input.GetAxis("Horizontal") * sensitivityX;
+        var verticalMove = Input.GetAxis("Vertical") * sensitivityY;
         if (Camera.main != null) {
-            this.camTransform.Translate(new Vector3(verticalMove, horizontalMove, 0));
+            this.camTransform.Translate(new Vector3(horizontalMove, verticalMove, 0));
         }
 
         // zoom toward / away using wheel

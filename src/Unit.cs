@@ -557,26 +557,26 @@ public class Unit : MonoBehaviour {
 						}
 						break;
 				}
-				// Positive when this unit takes longer to kill than to be killed by the same
-				// rules.
-				float	ac_fo_terro 	= ac_fo_short_time - ac_tw_short_time;
-				differences.Add(ac_fo_terro);
+				// The times are negative, so this is positive when the enemy takes longer to kill
+				// this unit than this unit takes to kill the enemy.
+				float	difference 	= ac_fo_short_time - ac_tw_short_time;
+				differences.Add(difference);
 			}
 			//4. Ordenar as diferenças
-			ArrayList ac_fo_lowestDifference = new ArrayList(differences);
-			ac_fo_lowestDifference.Sort();
+			ArrayList sortedDifferences = new ArrayList(differences);
+			sortedDifferences.Sort();
 			//Return
-			float lowestDifference = (float)ac_fo_lowestDifference[ac_fo_lowestDifference.Count - 1];
-			if (lowestDifference > 0) {
+			float highestDifference = (float)sortedDifferences[sortedDifferences.Count - 1];
+			if (highestDifference > 0) {
 				toReturn.Add("weaker");
-			} else if (lowestDifference == 0) {
+			} else if (highestDifference == 0) {
 				toReturn.Add("weaker");
 			} else {
 				toReturn.Add("stronger");
 			}
 
 			// With equal differences IndexOf returns the first enemy holding that value.
-			toReturn.Add(enemiesNearby[differences.IndexOf(lowestDifference)]);
+			toReturn.Add(enemiesNearby[differences.IndexOf(highestDifference)]);
 		}
 		return toReturn;
 	}
@@ -842,15 +842,15 @@ public class Unit : MonoBehaviour {
 		// the timer gains one frame's time per frame.
 		timer += (timerUpdatedAt == Time.time) ? 0f : Time.deltaTime;
 		timerUpdatedAt = Time.time;
-		float speed = 0;
+		float delay = 0;
 		if (atkType == "Range") {
-			speed = rangeDelay;
+			delay = rangeDelay;
 		} else if (atkType == "Melee") {
-			speed = meleeDelay;
+			delay = meleeDelay;
 		}
 		// The timer is reset only in attack, so once the delay has passed it stays ready until a
 		// shot fires.
-		if (timer >= speed) {
+		if (timer >= delay) {
 			return true;
 		} else {
 			return false;
