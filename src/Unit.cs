@@ -807,11 +807,11 @@ public class Unit : MonoBehaviour {
 			return true;
 		} else {
 
-			Node stp = grid.getNodeFromWorldPoint(TEP);
+			Node enemyNode = grid.getNodeFromWorldPoint(TEP);
 			// Repaths only when the target enters a new grid node, not every frame.
-			if (destinationNodeBefore != stp) {
+			if (destinationNodeBefore != enemyNode) {
 				goToAPoint(TEP, true, true);
-				destinationNodeBefore = stp;
+				destinationNodeBefore = enemyNode;
 			}
 			return false;
 		}
